@@ -1,0 +1,19 @@
+using Prism.Commands;
+using System;
+
+namespace SupervisionApp.Core
+{
+    public interface IApplicationCommands
+    {
+        /// <summary>
+        /// Executing runs every registered child command; enabled only when all of them can
+        /// execute.
+        /// </summary>
+        CompositeCommand NavigateBackCommand { get; }
+    }
+
+    public static class RegionNames
+    {
+        public const String ContentRegion = "ContentRegion";
+    }
+}
