@@ -30,6 +30,9 @@ namespace SupervisionApp.Services.Api
 
             var result = await ApiManager.PostAsync<LoginResponse>("login", requestJsonBodyDictionary, ApiRequestType.NoToken);
             ApiManager.UserCredentials = new UserCredentials { Email = username, Password = password };
+            ApiManager.SessionToken = result.Session.Token;
+            ApiManager.User = result.User;
+            ApiManager.AccountUuid = result.Organization.Uuid;
 
             Logger.LogInformation("Token received");
             result.managedUsers.ForEach(user => Logger.LogInformation("User:" + user.Uuid));
