@@ -12,6 +12,11 @@ namespace SupervisionApp.Core
         CompositeCommand NavigateBackCommand { get; }
     }
 
+    public class ApplicationCommands : IApplicationCommands
+    {
+        public CompositeCommand NavigateBackCommand { get; } = new CompositeCommand();
+    }
+
     public static class RegionNames
     {
         public const String ContentRegion = "ContentRegion";
