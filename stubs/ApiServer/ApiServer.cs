@@ -27,7 +27,7 @@ namespace SupervisionApp.Stubs
         readonly object Lock = new object();
 
         public JsonNode State { get; }
-        public JsonArray Sessions { get; } = new JsonArray();
+        readonly JsonArray Sessions = new JsonArray();
         public JsonArray ResetLinksSent { get; } = new JsonArray();
         public JsonArray SupportMails { get; } = new JsonArray();
         public string BaseUrl { get; }
