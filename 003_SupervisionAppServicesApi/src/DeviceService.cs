@@ -106,8 +106,9 @@ namespace SupervisionApp.Services.Api
 
         public async Task UpdateActiveUserForDeviceAsync(string profileHash, string managedUserUuid)
         {
+            var response = await GetDeviceInfoAsync(profileHash);
             var requestJsonBodyDictionary = new Dictionary<string, dynamic>()
-            { { "device", new UuidParam { Uuid= profileHash } },
+            { { "device", new UuidParam { Uuid= response?.Uuid } },
              { "managed_users", new List<UuidParam>() { new UuidParam { Uuid = managedUserUuid } } }
             };
 

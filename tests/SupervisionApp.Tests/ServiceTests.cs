@@ -146,7 +146,7 @@ namespace SupervisionApp.Tests
             var deviceService = new DeviceService(NullLogger<DeviceService>.Instance, apiManager);
             var child = await new ChildUserService(NullLogger<ChildUserService>.Instance, apiManager).AddManagedUser("Kim", new System.DateTime(2015, 3, 5), true);
 
-            await deviceService.UpdateActiveUserForDeviceAsync("device-ready", child.Uuid);
+            await deviceService.UpdateActiveUserForDeviceAsync("hash-ready", child.Uuid);
 
             Assert.Equal(child.Uuid, (await deviceService.GetDeviceInfoAsync("hash-ready"))!.ActiveUserUuid);
         }
