@@ -45,9 +45,9 @@ namespace SupervisionApp.Services.Api
             }
         }
 
-        public async Task<Device?> GetDeviceInfoAsync(string deviceUDID)
+        public async Task<Device?> GetDeviceInfoAsync(string profileHash)
         {
-            var requestJsonBodyDictionary = new Dictionary<string, dynamic>() { { "device", new { profile_hash = deviceUDID } } };
+            var requestJsonBodyDictionary = new Dictionary<string, dynamic>() { { "device", new { profile_hash = profileHash } } };
 
             try
             {
@@ -79,15 +79,15 @@ namespace SupervisionApp.Services.Api
             }
         }
 
-        public async Task RegisterDeviceAsync(string profilHash, string managedUserUuid)
+        public async Task RegisterDeviceAsync(string profileHash, string managedUserUuid)
         {
             int retryCounter = 2;
 
-            var response = await GetDeviceInfoAsync(profilHash);
+            var response = await GetDeviceInfoAsync(profileHash);
             while ((response == null || response.MDMStatus != "checked-in") && retryCounter > 0)
             {
                 await Task.Delay(3000);
-                response = await GetDeviceInfoAsync(profilHash);
+                response = await GetDeviceInfoAsync(profileHash);
                 retryCounter--;
             }
 

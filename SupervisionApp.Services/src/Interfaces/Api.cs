@@ -20,9 +20,9 @@ namespace SupervisionApp.Services.Interfaces.Api
     public interface IDeviceService
     {
         Task<string?> GetDeviceAccountEmail(string deviceUDID);
-        Task<Device?> GetDeviceInfoAsync(string deviceUDID);
+        Task<Device?> GetDeviceInfoAsync(string profileHash);
         Task GetMDMProfileAsync(string profileHash, string filePath);
-        Task RegisterDeviceAsync(string profilHash, string managedUserUuid);
+        Task RegisterDeviceAsync(string profileHash, string managedUserUuid);
         Task UpdateActiveUserForDeviceAsync(string profileHash, string managedUserUuid);
     }
 
