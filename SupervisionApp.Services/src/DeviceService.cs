@@ -84,14 +84,14 @@ namespace SupervisionApp.Services.Api
             int retryCounter = 2;
 
             var response = await GetDeviceInfoAsync(profileHash);
-            while ((response == null || response.MDMStatus != "checked-in") && retryCounter > 0)
+            while ((response == null || response.MDMStatus != ApiConstants.MDM_STATUS_CHECKED_IN) && retryCounter > 0)
             {
                 await Task.Delay(3000);
                 response = await GetDeviceInfoAsync(profileHash);
                 retryCounter--;
             }
 
-            if (response == null || response.MDMStatus != "checked-in")
+            if (response == null || response.MDMStatus != ApiConstants.MDM_STATUS_CHECKED_IN)
             {
                 throw new System.Exception("Device not checked-in yet...");
             }
