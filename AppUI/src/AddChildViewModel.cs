@@ -160,7 +160,7 @@ namespace AppUI.ViewModels
 
         void ExecuteNavigateBackCommand()
         {
-            RegionManager.Regions["ContentRegion"].NavigationService.Journal.GoBack();
+            RegionManager.Regions[RegionNames.ContentRegion].NavigationService.Journal.GoBack();
         }
 
         async void ExecuteAddChildCommand()
@@ -193,7 +193,7 @@ namespace AppUI.ViewModels
 
                 // Returns to the previous screen only after the service call finishes without
                 // throwing.
-                RegionManager.Regions["ContentRegion"].NavigationService.Journal.GoBack();
+                RegionManager.Regions[RegionNames.ContentRegion].NavigationService.Journal.GoBack();
             }
             catch (Exception e)
             {

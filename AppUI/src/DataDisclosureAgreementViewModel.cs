@@ -44,12 +44,12 @@ namespace AppUI.ViewModels
 
         void ExecuteContinueCommand()
         {
-            RegionManager.RequestNavigate("ContentRegion", ViewNames.SelectChildUserView, navParams);
+            RegionManager.RequestNavigate(RegionNames.ContentRegion, ViewNames.SelectChildUserView, navParams);
         }
 
         void ExecuteNavigateBackCommand()
         {
-            RegionManager.Regions["ContentRegion"].NavigationService.Journal.GoBack();
+            RegionManager.Regions[RegionNames.ContentRegion].NavigationService.Journal.GoBack();
         }
 
         public override void Destroy()

@@ -2,6 +2,7 @@ using Microsoft.Extensions.Logging;
 using Prism.Commands;
 using Prism.Regions;
 using SupervisionApp.Business.Valtedor;
+using SupervisionApp.Core;
 using SupervisionApp.Core.Mvvm;
 
 namespace AppUI.ViewModels
@@ -46,13 +47,13 @@ namespace AppUI.ViewModels
             // Adds the flag to the same parameter set received on arrival, so the child-selection
             // screen gets both "managed_device" and "reassign_child".
             NavParams.Add("reassign_child", true);
-            RegionManager.RequestNavigate("ContentRegion", ViewNames.SelectChildUserView, NavParams);
+            RegionManager.RequestNavigate(RegionNames.ContentRegion, ViewNames.SelectChildUserView, NavParams);
         }
 
         private void ExecuteDoneCommand()
         {
             // Done only steps back in the journal. Nothing about the device is changed here.
-            RegionManager.Regions["ContentRegion"].NavigationService.Journal.GoBack();
+            RegionManager.Regions[RegionNames.ContentRegion].NavigationService.Journal.GoBack();
         }
     }
 }

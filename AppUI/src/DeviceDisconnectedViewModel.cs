@@ -2,6 +2,7 @@ using Microsoft.Extensions.Logging;
 using Prism.Commands;
 using Prism.Regions;
 using SupervisionApp.Business.IDevice;
+using SupervisionApp.Core;
 using SupervisionApp.Core.Mvvm;
 using SupervisionApp.Core.Utility;
 using SupervisionApp.Services.Interfaces.iDevice;
@@ -108,7 +109,7 @@ internal class DeviceDisconnectedViewModel : RegionViewModelBase
         Logger.LogInformation("DeviceDisconnectedViewModel::ExecuteContinueCommand()");
         // Returns to whatever screen navigated here rather than a fixed view, so the journal must
         // hold a previous entry.
-        RegionManager.Regions["ContentRegion"].NavigationService.Journal.GoBack();
+        RegionManager.Regions[RegionNames.ContentRegion].NavigationService.Journal.GoBack();
     }
 
     #endregion

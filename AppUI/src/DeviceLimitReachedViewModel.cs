@@ -2,6 +2,7 @@ using Microsoft.Extensions.Logging;
 using Prism.Commands;
 using Prism.Regions;
 using SupervisionApp.Business.IDevice;
+using SupervisionApp.Core;
 using SupervisionApp.Core.Mvvm;
 using SupervisionApp.Core.Utility;
 using System.Windows;
@@ -77,7 +78,7 @@ internal class DeviceLimitReachedViewModel : RegionViewModelBase
         Logger.LogInformation("DeviceLimitReachedViewModel::ExecuteNavigateToLoginCommand()");
         // Goes to the login view explicitly instead of back through the journal, so the user
         // restarts sign-in.
-        RegionManager.RequestNavigate("ContentRegion", ViewNames.LoginView);
+        RegionManager.RequestNavigate(RegionNames.ContentRegion, ViewNames.LoginView);
     }
     #endregion
 }

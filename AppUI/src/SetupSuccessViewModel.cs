@@ -2,6 +2,7 @@ using Microsoft.Extensions.Logging;
 using Prism.Commands;
 using Prism.Regions;
 using SupervisionApp.Business.IDevice;
+using SupervisionApp.Core;
 using SupervisionApp.Core.Mvvm;
 
 namespace AppUI.ViewModels
@@ -45,7 +46,7 @@ namespace AppUI.ViewModels
         void ExecuteNavigateToDeviceList()
         {
             // Replaces this screen within the main content region.
-            RegionManager.RequestNavigate("ContentRegion", ViewNames.DeviceListView);
+            RegionManager.RequestNavigate(RegionNames.ContentRegion, ViewNames.DeviceListView);
         }
     }
 }
